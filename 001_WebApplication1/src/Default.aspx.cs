@@ -50,6 +50,9 @@ namespace WebApplication1
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            // The pager checks a typed page against the record count when the postback event is
+            // raised, after this load and before any bind.
+            this.DataPager1.TotalRecord = ii;
             // Only the first load binds here. Postbacks rebind through DataPager1_PagingChanged,
             // so each page change lowers the total once more.
             if (!this.IsPostBack)
