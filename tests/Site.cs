@@ -40,16 +40,16 @@ namespace Tests
             url = "http://127.0.0.1:" + start.Environment["PORT"] + "/";
             server = Process.Start(start);
             // Mono's server answers 404 for an unknown page once it is up; that binds nothing.
-            for (var until = DateTime.Now.AddMinutes(1); Status(url + "ready") != HttpStatusCode.NotFound; Thread.Sleep(300))
+            for (var until = DateTime.Now.AddMinutes(1); Status("ready") != HttpStatusCode.NotFound; Thread.Sleep(300))
             {
                 if (DateTime.Now > until)
                     throw new TimeoutException("the site did not start");
             }
         }
 
-        private HttpStatusCode? Status(string address)
+        public HttpStatusCode? Status(string path)
         {
-            try { return client.GetAsync(address).Result.StatusCode; }
+            try { return client.GetAsync(url + path).Result.StatusCode; }
             catch (AggregateException) { return null; }
         }
 
