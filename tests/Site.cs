@@ -53,9 +53,9 @@ namespace Tests
             catch (AggregateException) { return null; }
         }
 
-        public Page Get(string path = "")
+        public Page Get()
         {
-            return Read(client.GetAsync(url + path).Result);
+            return Read(client.GetAsync(url).Result);
         }
 
         /// <summary>
