@@ -413,9 +413,9 @@ namespace Rendavan
             this.GetSartAndEndPoint(ref startPoint, ref endPoint, centercount);
             if (this.ShowStyle == 0)
             {
-                // When the window does not start at page 1, this adds a link to page 1 and an
+                // When the window starts at page 3 or later, this adds a link to page 1 and an
                 // ellipsis that jumps to the page just before the window.
-                if (startPoint >= 2 && PageCount > 1)
+                if (startPoint >= 3 && PageCount > 1)
                 {
                     htmlResult.Append("<li class=\"page-number\" onclick=\"" + this.Page.ClientScript.GetPostBackEventReference(this, "1", false) + "\">1</li>");
                     htmlResult.Append("<li class=\"page-number\" onclick=\"" + this.Page.ClientScript.GetPostBackEventReference(this, (startPoint - 1).ToString(), false) + "\">" + ShortDes + "</li>");
