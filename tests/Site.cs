@@ -16,7 +16,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The site served by 001_WebApplication1/start on free loopback ports, for one test class. The
+    /// The site served by WebApplication1/start on free loopback ports, for one test class. The
     /// record count falls by ten at every bind for the life of the server, so tests read the total
     /// that a page prints. Disposing ends the script's whole process tree.
     /// </summary>
@@ -29,11 +29,11 @@ namespace Tests
         public Site()
         {
             string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "001_WebApplication1", "start")))
+            while (!File.Exists(Path.Combine(root, "WebApplication1", "start")))
                 root = Path.GetDirectoryName(root);
             var listeners = new[] { new TcpListener(IPAddress.Loopback, 0), new TcpListener(IPAddress.Loopback, 0) };
             foreach (var listener in listeners) listener.Start();
-            var start = new ProcessStartInfo("bash", Path.Combine(root, "001_WebApplication1", "start"));
+            var start = new ProcessStartInfo("bash", Path.Combine(root, "WebApplication1", "start"));
             start.Environment["PORT"] = ((IPEndPoint)listeners[0].LocalEndpoint).Port.ToString();
             start.Environment["FCGI_PORT"] = ((IPEndPoint)listeners[1].LocalEndpoint).Port.ToString();
             foreach (var listener in listeners) listener.Stop();
