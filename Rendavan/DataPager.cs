@@ -100,7 +100,7 @@ namespace Rendavan
 			{
 				// Ceiling division: 95 records at 10 per page give (95+9)/10 = 10 pages. The caller
 				// must skip this when PageSize is 0, as Render does, or it divides by zero.
-				return int.Parse(((TotalRecord + PageSize - 1) / PageSize).ToString("0"));
+				return (TotalRecord + PageSize - 1) / PageSize;
 			}
 		}
 

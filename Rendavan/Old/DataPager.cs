@@ -140,7 +140,7 @@ namespace Rendavan
         /// </summary>
         private int PageCount
         {
-            get { return int.Parse(((TotalRecord + PageSize - 1) / PageSize).ToString("0")); }
+            get { return (TotalRecord + PageSize - 1) / PageSize; }
         }
         #region 属性
         /// <summary>
