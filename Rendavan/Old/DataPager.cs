@@ -53,17 +53,14 @@ namespace Rendavan
             int result;
             if (!string.IsNullOrEmpty(value))
             {
-                bool isSuccess = int.TryParse(value, out result);
+                if (int.TryParse(value, out result))
                 {
-                    if (isSuccess)
-                    {
-                        if (result == int.MinValue || result == int.MaxValue)
-                            return false;
-                        return true;
-                    }
-                    else
+                    if (result == int.MinValue || result == int.MaxValue)
                         return false;
+                    return true;
                 }
+                else
+                    return false;
             }
             return false;
         }
@@ -577,16 +574,16 @@ namespace Rendavan
             {
                 if (CurrentPageIndex < sp || (CurrentPageIndex - sp) < (ep - CurrentPageIndex))
                 {
-                    startPoint = endPoint - (centercount) + 1;
+                    startPoint = endPoint - centercount + 1;
                     if (startPoint < 1)
                         startPoint = 1;
-                    endPoint = startPoint + (centercount) - 1;
+                    endPoint = startPoint + centercount - 1;
                     if (endPoint > PageCount)
                         endPoint = PageCount;
                 }
                 else
                 {
-                    endPoint = startPoint + (centercount) - 1;
+                    endPoint = startPoint + centercount - 1;
                     if (endPoint > PageCount)
                         endPoint = PageCount;
                     startPoint = endPoint - centercount + 1;
