@@ -15,7 +15,7 @@ namespace WebApplication1
         /// domain. Each bind lowers it by ten with no floor: 300 gives 290, then 280, and after
         /// thirty binds it reaches zero and goes negative.
         /// </summary>
-        private static int ii = 300;
+        private static int totalRecord = 300;
 
         protected void DataPager1_PagingChanged(object sender, EventArgs e)
         {
@@ -24,8 +24,8 @@ namespace WebApplication1
 
         private void BindData()
         {
-            ii -= 10;
-            this.DataPager1.TotalRecord = ii;
+            totalRecord -= 10;
+            this.DataPager1.TotalRecord = totalRecord;
             DataTable dataTable = new DataTable();
             dataTable.Columns.Add("第一列");
             dataTable.Columns.Add("第二列");
@@ -45,14 +45,14 @@ namespace WebApplication1
             dataTable.AcceptChanges();
             this.GridView1.DataSource = dataTable;
             this.GridView1.DataBind();
-            Response.Write("总记录数：" + ii.ToString());
+            Response.Write("总记录数：" + totalRecord.ToString());
         }
 
         protected void Page_Load(object sender, EventArgs e)
         {
             // The pager checks a typed page against the record count when the postback event is
             // raised, after this load and before any bind.
-            this.DataPager1.TotalRecord = ii;
+            this.DataPager1.TotalRecord = totalRecord;
             // Only the first load binds here. Postbacks rebind through DataPager1_PagingChanged,
             // so each page change lowers the total once more.
             if (!this.IsPostBack)
