@@ -405,9 +405,9 @@ namespace Rendavan
 			int PageEnd = 9;
 
 			//可见页数限制
-			int centracount = 9;
+			int centercount = 9;
 			//得到起始
-			GetSartAndEndPoint(ref PageStart, ref PageEnd, centracount);
+			GetStartAndEndPoint(ref PageStart, ref PageEnd, centercount);
 
             if (ShowStyle == 0)
             { 
@@ -492,7 +492,7 @@ namespace Rendavan
 
             if (ShowStyle == 0)
             {
-                // Keeps the window in place across postbacks. GetSartAndEndPoint reads these back.
+                // Keeps the window in place across postbacks. GetStartAndEndPoint reads these back.
                 htmlResult.Append("<input name=\"hd" + UniqueID + "_start\" type=\"hidden\" value=\"" + PageStart + "\" />");
                 htmlResult.Append("<input name=\"hd" + UniqueID + "_end\" type=\"hidden\" value=\"" + PageEnd + "\" />");
             }
@@ -504,7 +504,7 @@ namespace Rendavan
 		/// move when the current page leaves them. Other styles centre the window on the current
 		/// page.
 		/// </summary>
-		private void GetSartAndEndPoint(ref int startPoint, ref int endPoint, int centercount)
+		private void GetStartAndEndPoint(ref int startPoint, ref int endPoint, int centercount)
 		{
 			int currentstart = 0;
 			int currentend = 0;

@@ -407,7 +407,7 @@ namespace Rendavan
             int startPoint = 1;
             int endPoint = 9;
             int centercount = 9;
-            this.GetSartAndEndPoint(ref startPoint, ref endPoint, centercount);
+            this.GetStartAndEndPoint(ref startPoint, ref endPoint, centercount);
             if (this.ShowStyle == 0)
             {
                 // When the window starts at page 3 or later, this adds a link to page 1 and an
@@ -477,7 +477,7 @@ namespace Rendavan
         /// page is at most one block outside, and is recentred when the page is further away. Other
         /// styles always centre: page 21 of 1222 gives 17..25.
         /// </summary>
-        private void GetSartAndEndPoint(ref int startPoint, ref int endPoint, int centercount)
+        private void GetStartAndEndPoint(ref int startPoint, ref int endPoint, int centercount)
         {
             int sp = 0;//假如不刷新的情况下，startpoint的数值
             int ep = 0;//假如不刷新的情况下，endpoint的数值
